@@ -1,0 +1,19 @@
+using GameDataEditor;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ImgPlayCtrl : MonoBehaviour
+{
+	public void PointDown()
+	{
+		MonoSingleton<GameCtrl>.Instance.PointDown();
+	}
+	public void PointMove()
+	{
+		MonoSingleton<GameCtrl>.Instance.PoinMove();
+	}
+	public void PointUp()
+	{
+		MonoSingleton<GameCtrl>.Instance.PointUp();
+	}
+}
