@@ -6,7 +6,6 @@
  * treats as a rotating block. In Update, mouse buttons build a line or circle of rings at the
  * world origin for testing layouts.
  */
-using cakeslice;
 using PathologicalGames;
 using proCarMaker;
 using UnityEngine;

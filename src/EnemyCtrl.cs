@@ -4,7 +4,6 @@
  * death paths. Each path removes the enemy from the list, disables its collider and schedules
  * PanDuan two seconds later. PanDuan ends the level with the win panel once the list is empty.
  */
-using cakeslice;
 using PathologicalGames;
 using proCarMaker;
 using System.Collections.Generic;

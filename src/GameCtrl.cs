@@ -7,6 +7,7 @@
  * that the pointer methods move.
  */
 using PathologicalGames;
+using proCarMaker;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 /*
  * Turns a mouse or touch drag into a series of world points about r apart and passes each one to
- * every BoxCtrl in huaBanList through AIGetCollPos. v3FingerChu holds the last point sent. Each
+ * every SpriteCtrl in huaBanList through Hua. v3FingerChu holds the last point sent. Each
  * frame the button is held, the code measures how far the pointer has moved from that point. It
  * then sends the new point, fills the gap with evenly spaced points, or skips a jump that is too
  * long.
@@ -10,7 +10,7 @@ using UnityEngine;
 
 public class GameCtrl_Line : MonoSingleton<GameCtrl_Line>
 {
-    public List<BoxCtrl> huaBanList;
+    public List<SpriteCtrl> huaBanList;
     public float r = 0.3f;
     public List<Transform> v2NeiDianList = new List<Transform>();
     /// <summary>
@@ -50,7 +50,7 @@ public class GameCtrl_Line : MonoSingleton<GameCtrl_Line>
                 {
                     if (huaBanList[i]&& i < count)
                     {                     
-                        huaBanList[i].AIGetCollPos(v3FingerHou);
+                        huaBanList[i].Hua(v3FingerHou);
                     }
                 }                
                 v3FingerChu = v3FingerHou;
@@ -71,7 +71,7 @@ public class GameCtrl_Line : MonoSingleton<GameCtrl_Line>
                         // Destroyed entries compare as false in Unity and are skipped.
                         if (huaBanList[j] && j < count)
                         {                 
-                            huaBanList[j].AIGetCollPos(v3buDian);
+                            huaBanList[j].Hua(v3buDian);
                         }
                     }
                    
@@ -97,7 +97,7 @@ public class GameCtrl_Line : MonoSingleton<GameCtrl_Line>
             {
                 if (huaBanList[i] && i < count)
                 {               
-                    huaBanList[i].AIGetCollPos(v3FingerHou);
+                    huaBanList[i].Hua(v3FingerHou);
                 }
             }
         }

@@ -1,4 +1,3 @@
-using GameDataEditor;
 using PathologicalGames;
 using System.Collections.Generic;
 using UnityEngine;

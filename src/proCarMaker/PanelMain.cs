@@ -297,6 +297,7 @@ namespace proCarMaker
         private void __BtnSet()
         {
             ToolsManager.Instance.PlayAudio(0);
+            imgSetBg.gameObject.SetActive(!imgSetBg.gameObject.activeSelf);
         }
         private void __BtnSkin()
         {
