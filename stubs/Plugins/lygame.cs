@@ -53,7 +53,9 @@ namespace lygame
 
         public static bool isAgreeUserAgreement() => agreed;
         public static bool isAppMustUserAgreement() => true;
-        public static bool isShowUserAgreementBtn() => true;
+        // Whether the agreement links may be shown (tests clear it).
+        public static bool showAgreementBtn = true;
+        public static bool isShowUserAgreementBtn() => showAgreementBtn;
         public static void openUserAgreement() { Console.WriteLine("[sdk] user agreement"); }
         public static void openPrivacyPolicy() { Console.WriteLine("[sdk] privacy policy"); }
         public static void showToast(string text) { Console.WriteLine("[toast] " + text); }
