@@ -64,17 +64,17 @@ public class HD_DataManager : Singleton<HD_DataManager>
         }
     }
 
-    // Counts one step of an open task; returns whether it is still open.
+    // Counts one step of an open task and saves (callers leave their own changes to this save); returns
+    // whether the task is still open.
     public bool UpdateTask(int index)
     {
-        if (data.taskType[index] != 0)
+        if (data.taskType[index] == 0)
         {
-            return false;
-        }
-        data.taskSld[index]++;
-        if (data.taskSld[index] >= taskArray[index])
-        {
-            data.taskType[index] = 1;
+            data.taskSld[index]++;
+            if (data.taskSld[index] >= taskArray[index])
+            {
+                data.taskType[index] = 1;
+            }
         }
         SaveByJson();
         return data.taskType[index] == 0;

@@ -240,7 +240,6 @@ namespace proCarMaker
                 hd_JsonData.isNewYaoJiang = false;
                 Singleton<HD_DataManager>.Instance.SaveByJson();
             }
-            awardCount = 0;
             if (hd_JsonData.yaoJiangCount >= 0)
             {
                 if (chooseNumList.Count == 0)
@@ -255,6 +254,7 @@ namespace proCarMaker
                 }
                 else
                 {
+                    awardCount = 0;
                     btnYaoGan.transform.DORotate(new Vector3(-120, 0, 0), 0.2f, RotateMode.LocalAxisAdd).OnComplete(() => { btnYaoGan.transform.DORotate(new Vector3(120, 0, 0), 0.2f, RotateMode.LocalAxisAdd); });
                     ToolsManager.Instance.PlayAudio(11);
                     Singleton<HD_DataManager>.Instance.UpdateTask(6);

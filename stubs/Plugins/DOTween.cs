@@ -7,7 +7,7 @@ using UnityEngine.UI;
 namespace DG.Tweening
 {
     public enum Ease { Linear, OutQuad, OutCirc }
-    public enum RotateMode { Fast, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { WorldAxisAdd, LocalAxisAdd }
     public delegate void TweenCallback();
 
     public class Tweener
@@ -90,14 +90,12 @@ namespace DG.Tweening
             return TweenDriver.Add(t, duration, k => t.position = L(a, endValue, k));
         }
 
-        // Fast: to the given euler angles; WorldAxisAdd / LocalAxisAdd: adds that rotation in world / local space.
-        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        // WorldAxisAdd / LocalAxisAdd: adds that rotation in world / local space.
+        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode)
         {
             Quaternion a = t.rotation;
             if (mode == RotateMode.WorldAxisAdd) return TweenDriver.Add(t, duration, k => t.rotation = Quaternion.Euler(endValue * k) * a);
-            if (mode == RotateMode.LocalAxisAdd) return TweenDriver.Add(t, duration, k => t.rotation = a * Quaternion.Euler(endValue * k));
-            Vector3 e = a.eulerAngles;
-            return TweenDriver.Add(t, duration, k => t.rotation = Quaternion.Euler(L(e, endValue, k)));
+            return TweenDriver.Add(t, duration, k => t.rotation = a * Quaternion.Euler(endValue * k));
         }
 
         // Shakes around where the camera was and ends back there.

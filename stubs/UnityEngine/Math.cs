@@ -74,20 +74,6 @@ namespace UnityEngine
             AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
         public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                double sx = 2.0 * (w * x - y * z), m02 = 2.0 * (x * z + w * y), m22 = 1 - 2.0 * (x * x + y * y);
-                double cx = Math.Sqrt(m02 * m02 + m22 * m22);
-                if (cx < 1e-3) // x at +-90: only y is kept
-                    return new Vector3(Deg(Math.Sign(sx) * Math.PI / 2), Deg(Math.Atan2(-2.0 * (x * z - w * y), 1 - 2.0 * (y * y + z * z))), 0);
-                return new Vector3(Deg(Math.Atan2(sx, cx)), Deg(Math.Atan2(m02, m22)), Deg(Math.Atan2(2.0 * (x * y + w * z), 1 - 2.0 * (x * x + z * z))));
-            }
-        }
-
-        static float Deg(double rad) { float d = (float)(rad * 180 / Math.PI) % 360f; return d < 0 ? d + 360f : d + 0f; }
-
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         public static Quaternion LookRotation(Vector3 forward, Vector3 up)

@@ -265,7 +265,7 @@ namespace UnityEngine
             return g;
         }
 
-        // Copies what Unity would serialize: for the project's types public or [SerializeField] fields,
+        // Copies what Unity would serialize: for the project's types public fields,
         // for the engine's and plugins' own types all their fields; values that cannot be copied keep the new object's.
         static void CopyFields(object src, object dst, Type type, Dictionary<Object, Object> map)
         {
@@ -274,7 +274,7 @@ namespace UnityEngine
                 List<FieldInfo> list = new List<FieldInfo>();
                 for (Type b = type; b != null && b != typeof(object) && b != typeof(Object) && b != typeof(Component) && b != typeof(Behaviour) && b != typeof(MonoBehaviour); b = b.BaseType)
                     foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!f.IsInitOnly && (Ours(b.Assembly, false) || f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                        if (!f.IsInitOnly && (Ours(b.Assembly, false) || f.IsPublic))
                             list.Add(f);
                 fieldCache[type] = fields = list.ToArray();
             }

@@ -128,10 +128,12 @@ namespace UnityEngine
         public float angularVelocity, mass = 1, drag, gravityScale = 1;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
 
-        // Impulse changes the velocity by force/mass, a force by that over one 0.02 s physics step.
+        // On a Dynamic body, an impulse changes the velocity by force/mass, a force by that over one 0.02 s
+        // physics step; a Static or Kinematic body is left as it is.
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            velocity += force / mass * (mode == ForceMode2D.Impulse ? 1 : 0.02f);
+            if (bodyType == RigidbodyType2D.Dynamic)
+                velocity += force / mass * (mode == ForceMode2D.Impulse ? 1 : 0.02f);
         }
 
         public void Sleep() { velocity = Vector2.zero; angularVelocity = 0; }
