@@ -20,6 +20,14 @@ public class HazardTests
 
     static Vector2 Velocity(string path) => Play.Obj(path).GetComponent<Rigidbody2D>().velocity;
 
+    // The dead character is out of playerList, and PanelFail follows.
+    static void CharacterFails()
+    {
+        Assert.Empty(GameCtrl.Instance.playerList);
+        Play.Run("wait 2");
+        Assert.True(Play.Shown("Canvas/Normal/PanelFail"));
+    }
+
     static bool Near(Vector3 a, Vector3 b) => Vector3.Distance(a, b) < 0.001f;
 
     static Transform Point(float x, float y)
@@ -45,9 +53,7 @@ public class HazardTests
         Assert.True(Dead("Enemy") && Dead("Player0"));
         Assert.True(Velocity("Enemy").x > 0);
         Assert.Empty(GameCtrl.Instance.enemyList);
-        Assert.Empty(GameCtrl.Instance.playerList);
-        Play.Run("wait 2");
-        Assert.True(Play.Shown("Canvas/Normal/PanelFail"));
+        CharacterFails();
     }
 
     [Fact]
@@ -100,9 +106,7 @@ public class HazardTests
         Play.Run("hit Quan/QuanTao Enemy", "hit Quan/QuanTao Player0");
         Assert.True(Dead("Enemy") && Dead("Player0"));
         Assert.True(Velocity("Enemy").x < 0 && Velocity("Enemy").y > 0);
-        Assert.Empty(GameCtrl.Instance.playerList);
-        Play.Run("wait 2");
-        Assert.True(Play.Shown("Canvas/Normal/PanelFail"));
+        CharacterFails();
     }
 
     [Fact]
@@ -111,8 +115,7 @@ public class HazardTests
         Level(3);
         Play.Run("hit DiCi Enemy", "hit DiCi Player0");
         Assert.True(Dead("Enemy") && Dead("Player0"));
-        Play.Run("wait 2");
-        Assert.True(Play.Shown("Canvas/Normal/PanelFail"));
+        CharacterFails();
     }
 
     [Fact]
