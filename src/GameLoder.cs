@@ -218,6 +218,7 @@ public class GameLoder : MonoBehaviour
                 _currProgress++;
                 yield return new WaitForEndOfFrame();
             }
+            yield return new WaitForEndOfFrame();
         }
 
         int tmp1 = 100;

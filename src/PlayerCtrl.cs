@@ -100,6 +100,7 @@ public class PlayerCtrl : MonoBehaviour
 
         MonoSingleton<GameCtrl>.Instance.playerList.Remove(this);
         collider2D.enabled = false;
+        rigid2D.bodyType = RigidbodyType2D.Dynamic;
         rigid2D.AddForce((transform.position - zhaPos).normalized * 1000);
         isZhuan = true;
         Invoke("PanDuan", 1.8f);
@@ -112,6 +113,7 @@ public class PlayerCtrl : MonoBehaviour
 
         MonoSingleton<GameCtrl>.Instance.playerList.Remove(this);
         collider2D.enabled = false;
+        rigid2D.bodyType = RigidbodyType2D.Dynamic;
         // The push goes sideways away from the punch, plus a larger upward part. A punch at x 3
         // with the character at x 4 pushes right by 1000 and up by 1200.
         if (quanPos.x < transform.position.x)

@@ -58,7 +58,7 @@ public class SpriteCtrl : MonoBehaviour
         // as FenLi does for pieces it splits off.
         if (!isNew)
         {
-            Info();
+            Info(isQuanCollo);
         }
 
         // Squared distances are compared throughout, so no square roots are needed. With r_finger
@@ -72,11 +72,13 @@ public class SpriteCtrl : MonoBehaviour
     /// <summary>
     /// Rebuilds the lists from the current children: active ones go to v2List and inactive ones to
     /// unEnableList. Mass counts every child not named "bu", active or not, so fillers add no
-    /// weight. The body is then made Dynamic and registered in GameCtrl.spriteCtrlList.
+    /// weight. The body is then made Dynamic and registered in GameCtrl.spriteCtrlList. isCol
+    /// becomes isQuanCollo, so a piece keeps the filler prefab of the block it came from.
     /// </summary>
     public void Info(bool isCol=true)
     {
         print("自动生成");
+        isQuanCollo = isCol;
         v2List.Clear();
         rigi2d = GetComponent<Rigidbody2D>();
         isBeiChu = false;

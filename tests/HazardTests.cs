@@ -51,7 +51,7 @@ public class HazardTests
         Assert.Equal(2, booms.Count);
         Assert.Contains(booms, b => Near(b.position, tong0 + Vector3.up * 0.3f));
         Assert.True(Dead("Enemy") && Dead("Player0"));
-        Assert.True(Velocity("Enemy").x > 0);
+        Assert.True(Velocity("Enemy").x > 0 && Velocity("Player0").x < 0);
         Assert.Empty(GameCtrl.Instance.enemyList);
         CharacterFails();
     }
@@ -106,6 +106,7 @@ public class HazardTests
         Play.Run("hit Quan/QuanTao Enemy", "hit Quan/QuanTao Player0");
         Assert.True(Dead("Enemy") && Dead("Player0"));
         Assert.True(Velocity("Enemy").x < 0 && Velocity("Enemy").y > 0);
+        Assert.True(Velocity("Player0").x > 0 && Velocity("Player0").y > 0);
         CharacterFails();
     }
 

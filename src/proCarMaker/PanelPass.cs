@@ -180,8 +180,7 @@ namespace proCarMaker
         {
             if (gameData.JGSkinList[skinId] == 100)
             {
-                gameData.JGSkinList[skinId] = 0;
-                Singleton<DataManager>.Instance.SaveByJson();
+                UIManager.Instance.ShowPanel<PanelNewJiGuang>(panelLevel.Normal);
             }        
             UIManager.Instance.HidePanel<PanelPass>();
         }

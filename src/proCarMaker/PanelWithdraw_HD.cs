@@ -29,12 +29,17 @@ namespace proCarMaker
         /// <summary>
         /// 微信登录返回的openId
         /// </summary>
-        private int m_intMyOpenId;
+        private string m_strMyOpenId;
 
         /// <summary>
         /// 请求Wechat服务器返回的用户ID
         /// </summary>
         private int m_intMyUserId;
+
+        /// <summary>
+        /// 提现请求进行中
+        /// </summary>
+        private bool isWithdrawing;
 
         public PanelWithdraw_HD()
         {
@@ -192,6 +197,10 @@ namespace proCarMaker
         /// </summary>
         void __BtnWithdraw()
         {
+            if (isWithdrawing)
+            {
+                return;
+            }
             if (currentIndex< 0)
             {
                 lygame.LyGames.showToast("选择提现金额");
@@ -201,6 +210,7 @@ namespace proCarMaker
 
             if (currentIndex == 0 && !hD_JsonData.isWithdraw3 && hD_JsonData.moneyQuan >=3000)
             {
+                isWithdrawing = true;
                 __LoginWeChat();
                 return;
             }
@@ -220,12 +230,13 @@ namespace proCarMaker
                 lygame.OnLoginSuccessListener onLoginSuccessListener = (data) =>
                 {
                     //data.openId 获取openId;
-                    int.TryParse(data.openId, out m_intMyOpenId);
-                    __UsedOpenId2Server(m_intMyOpenId);
+                    m_strMyOpenId = data.openId;
+                    __UsedOpenId2Server(m_strMyOpenId);
                 };
 
                 lygame.OnLoginFailListener onLoginFailListener = (data) =>
                 {
+                    isWithdrawing = false;
                     lygame.LyGames.showToast("登录微信失败");
                     Debug.Log("登录微信失败:" + data);
                 };
@@ -234,35 +245,40 @@ namespace proCarMaker
             }
             else
             {
+                isWithdrawing = false;
                 lygame.LyGames.showToast("本机不支持登录微信");
             }
         }
         /// <summary>
         /// 登录服务器  请求userId Begin
         /// </summary>
-        /// <param name="index"></param>
-        void __UsedOpenId2Server(int index)
+        /// <param name="openId"></param>
+        void __UsedOpenId2Server(string openId)
         {
-            WeChatNetwork.WeChatSingleton.Instance.WeChatLogin(index.ToString(), (info) =>
+            WeChatNetwork.WeChatSingleton.Instance.WeChatLogin(openId, (info) =>
             {
                 if (info != null)
                 {
                     Debug.Log("服务器登录返回：" + info.code + "  id: " + info.data.user_id +"  Msg:"+info.msg);
                     if (info.data.total_amount >= 190)
                     {
+                        isWithdrawing = false;
                         lygame.LyGames.showToast("提现超过总额");
+                        return;
                     }
                     if (info.code == 0)
                     {
-                        __ServerTakeBonus(index);
+                        __ServerTakeBonus(info.data.user_id);
                     }
                     else
                     {
+                        isWithdrawing = false;
                         lygame.LyGames.showToast("错误码" + info.code);
                     }
                 }
                 else
                 {
+                    isWithdrawing = false;
                     lygame.LyGames.showToast("登录返回无数据");
                 }
 
@@ -278,6 +294,12 @@ namespace proCarMaker
             Debug.Log("开始提现");
             WeChatNetwork.WeChatSingleton.Instance.WeChatTakeBonus(userId, amount, true, (info) =>
             {
+                isWithdrawing = false;
+                if (info == null)
+                {
+                    lygame.LyGames.showToast("提现失败");
+                    return;
+                }
                 Debug.Log("服务器登录返回：" + info.code  + "  Msg:" + info.msg);
                 if (info.code == 0)
                 {
@@ -285,6 +307,7 @@ namespace proCarMaker
                     hD_JsonData.isWithdraw3 = true;
                     hD_JsonData.moneyQuan -= 3000;
                     Singleton<HD_DataManager>.Instance.SaveByJson();
+                    __UpdateUI();
                 }
                 else
                 {

@@ -301,7 +301,6 @@ namespace proCarMaker
                 ToolsManager.Instance.DelayCall(1, () => {
                     ToolsManager.Instance.PlayAudio(4, false);
                     Singleton<HD_DataManager>.Instance.SaveByJson();
-                    isZhuan = false;
                     
                     delay_1 = ToolsManager.Instance.DelayCall(0.3f,__GetAward);
                 });
@@ -314,6 +313,7 @@ namespace proCarMaker
 
         void __GetAward()
         {
+            isZhuan = false;
             XunBaoConfigDefine xun = Singleton<BinDataReader>.Instance.GetXunBaoConfigData(hd_JsonData.xunBaoIndex);
             switch (xun.Type)
             {

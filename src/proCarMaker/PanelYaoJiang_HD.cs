@@ -462,6 +462,11 @@ namespace proCarMaker
         void __BtnNum(Button btn)
         {
             ToolsManager.Instance.PlayAudio(0);
+            if (isZhuan)
+            {
+                PoolManager.Pools["UIPool"].Spawn("Tip").GetComponent<UITipCol>().TxtId(7);
+                return;
+            }
             if (Panel_New.transform.GetChild(0).gameObject.activeSelf)
             {
                 Panel_New.transform.GetChild(0).gameObject.SetActive(false);

@@ -232,7 +232,7 @@ namespace proCarMaker
             ToolsManager.Instance.PlayAudio();
             UIManager.Instance.HidePanel<Panel_HD>();
             GameObject hDQuan = PoolManager.Pools["UIPool"].Spawn("XJ_Fly").gameObject;
-            hDQuan.GetComponent<Money_FlyCtrl>().Fly(btnGet.transform.position, xjPos.position);
+            hDQuan.GetComponent<Money_FlyCtrl>().Fly(btnGetXj.transform.position, xjPos.position);
         }
 
         protected override void _RemoveAtAll()
@@ -249,7 +249,7 @@ namespace proCarMaker
         {
             RectTransform _adPage = m_myTran.Find("AdPage").GetComponent<RectTransform>();
             Vector2 _screenSize = new Vector2(Screen.width, Screen.height);
-            if (Screen.height / Screen.width < 1.77f)
+            if ((float)Screen.height / Screen.width < 1.77f)
             {
                 percentWidth = (int)(_adPage.sizeDelta.x * (Screen.width / 1080f) / Screen.width * 0.9f * 1000f);
                 percentHeight = (int)(_adPage.sizeDelta.y * (Screen.height / 2248f) / Screen.height * 1000f);

@@ -1,7 +1,8 @@
-// Stand-in for the game's withdraw server (WeChatNetwork): keeps what each user has taken in persistentDataPath/WithdrawServer.json; not the server.
+// Stand-in for the game's withdraw server (WeChatNetwork): keeps each openId's account (user id, amount taken) in persistentDataPath/WithdrawServer.json; not the server.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 using UnityEngine;
 
@@ -24,33 +25,52 @@ namespace WeChatNetwork
     {
         public static readonly WeChatSingleton Instance = new WeChatSingleton();
 
+        class Account
+        {
+            public int user_id { get; set; }
+            public int taken { get; set; }
+        }
+
         static string FilePath => Path.Combine(Application.persistentDataPath, "WithdrawServer.json");
 
-        // Amount taken so far by user id.
-        static Dictionary<int, int> Load() => File.Exists(FilePath)
-            ? JsonSerializer.Deserialize<Dictionary<int, int>>(File.ReadAllText(FilePath)) : new Dictionary<int, int>();
+        // Accounts by openId.
+        static Dictionary<string, Account> Load() => File.Exists(FilePath)
+            ? JsonSerializer.Deserialize<Dictionary<string, Account>>(File.ReadAllText(FilePath)) : new Dictionary<string, Account>();
 
-        // The user id is the numeric openId.
+        static void Save(Dictionary<string, Account> accounts)
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(accounts));
+        }
+
+        // A new openId gets the next user id.
         public void WeChatLogin(string openId, Action<ServerInfo> callback)
         {
-            int id;
-            int.TryParse(openId, out id);
-            int total;
-            Load().TryGetValue(id, out total);
-            Console.WriteLine("[server] login " + openId + ": taken " + total);
-            callback(new ServerInfo { code = 0, msg = "ok", data = new UserData { user_id = id, total_amount = total } });
+            Dictionary<string, Account> accounts = Load();
+            Account account;
+            if (!accounts.TryGetValue(openId, out account))
+            {
+                accounts[openId] = account = new Account { user_id = accounts.Count + 1 };
+                Save(accounts);
+            }
+            Console.WriteLine("[server] login " + openId + ": user " + account.user_id + ", taken " + account.taken);
+            callback(new ServerInfo { code = 0, msg = "ok", data = new UserData { user_id = account.user_id, total_amount = account.taken } });
         }
 
         public void WeChatTakeBonus(int userId, int amount, bool flag, Action<ServerInfo> callback)
         {
-            Dictionary<int, int> totals = Load();
-            int total;
-            totals.TryGetValue(userId, out total);
-            totals[userId] = total + amount;
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(totals));
+            Dictionary<string, Account> accounts = Load();
+            Account account = accounts.Values.FirstOrDefault(a => a.user_id == userId);
+            if (account == null)
+            {
+                Console.WriteLine("[server] no user " + userId);
+                callback(new ServerInfo { code = 1, msg = "no such user" });
+                return;
+            }
+            account.taken += amount;
+            Save(accounts);
             Console.WriteLine("[server] take " + amount + " for user " + userId);
-            callback(new ServerInfo { code = 0, msg = "ok", data = new UserData { user_id = userId, total_amount = total + amount } });
+            callback(new ServerInfo { code = 0, msg = "ok", data = new UserData { user_id = userId, total_amount = account.taken } });
         }
     }
 }
