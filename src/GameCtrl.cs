@@ -1,6 +1,6 @@
 /*
  * Central game-scene singleton that loads levels, keeps the lists of sprites, enemies and players,
- * and turns pointer input into a laser cut. PointDown, PoinMove and PointUp run in that order
+ * and turns pointer input into a laser cut. PointDown, PointMove and PointUp run in that order
  * during a drag. They aim the laser at the pointer and pass cut points to every SpriteCtrl.Hua.
  * vector3Chu holds the last point that was cut, so that fast moves can be filled in with extra
  * points. ChangeJiGuang must have run before PointDown, because it sets the laser effect parts
@@ -16,7 +16,7 @@ public class GameCtrl : MonoSingleton<GameCtrl>
     int CurrentLV;
     [Header("关卡系统状态")]
     public bool IsPlaying;
-    public float finghtRadius = 0.6f;
+    public float fingerRadius = 0.6f;
     public float quan_r = 0.22f;
     // 新版
 
@@ -101,7 +101,7 @@ public class GameCtrl : MonoSingleton<GameCtrl>
                 spriteCtrlList[j].Hua(vector3Chu);
         }
     }
-    public void PoinMove()
+    public void PointMove()
     {
         vector3Hou = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, camera_z));
 
@@ -111,9 +111,9 @@ public class GameCtrl : MonoSingleton<GameCtrl>
 
         dic = Vector3.Distance(vector3Chu, vector3Hou);
 
-        // Moves shorter than 0.3*finghtRadius cut nothing and leave vector3Chu in place, so small
+        // Moves shorter than 0.3*fingerRadius cut nothing and leave vector3Chu in place, so small
         // moves add up until they pass the threshold.
-        if (dic > 0.3f * finghtRadius && dic <= finghtRadius)
+        if (dic > 0.3f * fingerRadius && dic <= fingerRadius)
         {
             for (int j = 0; j < spriteCtrlList.Count; j++)
             {
@@ -123,12 +123,12 @@ public class GameCtrl : MonoSingleton<GameCtrl>
 
             vector3Chu = vector3Hou;
         }
-        else if (dic > finghtRadius && dic < finghtRadius * 30)
+        else if (dic > fingerRadius && dic < fingerRadius * 30)
         {
-            // Fills a long move with evenly spaced cuts. With finghtRadius 0.6 and dic 1.5, the
+            // Fills a long move with evenly spaced cuts. With fingerRadius 0.6 and dic 1.5, the
             // count is (int)2.5+3 = 5, so cuts land at 0.2, 0.4 and so on up to 1.0 of the way,
             // 0.3 apart.
-            dianCount = (int)(dic / finghtRadius) + 3;
+            dianCount = (int)(dic / fingerRadius) + 3;
 
             for (int i = 1; i <= dianCount; i++)
             {
@@ -143,9 +143,9 @@ public class GameCtrl : MonoSingleton<GameCtrl>
 
             vector3Chu = vector3Hou;
         }
-        else if (dic >= finghtRadius * 30)
+        else if (dic >= fingerRadius * 30)
         {
-            // Jumps of 30*finghtRadius or more (18 units at the default) cut nothing and only
+            // Jumps of 30*fingerRadius or more (18 units at the default) cut nothing and only
             // resync the last point.
             vector3Chu = vector3Hou;
         }
@@ -233,7 +233,7 @@ public class GameCtrl : MonoSingleton<GameCtrl>
         jiguangTX = Instantiate(ResManager.Instance.LoadJiGuang(id), jiGuang);
         jiguangTX.transform.localPosition = new Vector3(0, 0, 0.92f);
         jiguangTX.transform.localRotation = Quaternion.identity;
-        // The hit point and beam line are looked up by name; PointDown and PoinMove use them.
+        // The hit point and beam line are looked up by name; PointDown and PointMove use them.
         txPoint = jiguangTX.transform.Find("Hit");
         txLine = jiguangTX.transform.Find("L");
     }

@@ -45,14 +45,14 @@ public class HD_DataManager : Singleton<HD_DataManager>
         data = File.Exists(path) ? JsonUtility.FromJson<HD_JsonData>(File.ReadAllText(path)) : new HD_JsonData();
     }
 
-    public string GegTaday()
+    public string GetToday()
     {
         return DateTime.Now.ToString("yyyy-MM-dd");
     }
 
     public bool JudgeTime(string date)
     {
-        return date == GegTaday();
+        return date == GetToday();
     }
 
     // 1: the day of the last launch.
@@ -60,7 +60,7 @@ public class HD_DataManager : Singleton<HD_DataManager>
     {
         if (type == 1)
         {
-            data.dayLoadDate = GegTaday();
+            data.dayLoadDate = GetToday();
         }
     }
 

@@ -9,7 +9,7 @@ public class ImgPlayCtrl : MonoBehaviour
 	}
 	public void PointMove()
 	{
-		MonoSingleton<GameCtrl>.Instance.PoinMove();
+		MonoSingleton<GameCtrl>.Instance.PointMove();
 	}
 	public void PointUp()
 	{

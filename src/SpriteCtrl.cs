@@ -51,7 +51,7 @@ public class SpriteCtrl : MonoBehaviour
 
     private void Start()
     {
-        r_finger = MonoSingleton<GameCtrl>.Instance.finghtRadius;
+        r_finger = MonoSingleton<GameCtrl>.Instance.fingerRadius;
         yuanDist = MonoSingleton<GameCtrl>.Instance.quan_r;
         isBeiChu = false;
         // Lists are built here only when isNew is false; otherwise Info must be called directly,

@@ -84,7 +84,7 @@ namespace proCarMaker
             if (__CanSign())
             {
                 Singleton<HD_DataManager>.Instance.AddWithdrawReq(1);
-                hD_JsonData.lastSignDate = Singleton<HD_DataManager>.Instance.GegTaday();
+                hD_JsonData.lastSignDate = Singleton<HD_DataManager>.Instance.GetToday();
                 hD_JsonData.signCount++;
                 Singleton<HD_DataManager>.Instance.SaveByJson();
                 __UpdataGrids(hD_JsonData.signCount);
