@@ -19,7 +19,7 @@ public class CreateCtrl : MonoBehaviour
     [Header("Type 0 参数")]
     public int QuanCount = 30;
     [Range(0f, 30f)]
-    public float rrrr = 3;
+    public float radius = 3;
     [Header("Type 1 参数")]
     private float r = 0.15f;// 缩小一点
     /// <summary>
@@ -119,9 +119,9 @@ public class CreateCtrl : MonoBehaviour
                     float angleInRadians = angle * Mathf.PI / 180f;
 
                     // 计算顶点的x和y坐标
-                    float x = rrrr * Mathf.Cos(angleInRadians);
+                    float x = radius * Mathf.Cos(angleInRadians);
                     // These local x and y hide the grid fields of the same names.
-                    float y = rrrr * Mathf.Sin(angleInRadians);
+                    float y = radius * Mathf.Sin(angleInRadians);
                     v2 = new Vector2(x, y);
 
                     // 在顶点处生成

@@ -107,24 +107,24 @@ namespace proCarMaker
         /// </summary>
         private void __Calculation()
         {
-            RectTransform adPageTransfomr = m_myTran.Find("AdPage").GetComponent<RectTransform>();
-            Vector2 _mainPanlWH = new Vector2(Screen.width, Screen.height);
+            RectTransform adPageRectTransform = m_myTran.Find("AdPage").GetComponent<RectTransform>();
+            Vector2 _screenSize = new Vector2(Screen.width, Screen.height);
 
 
             if ((float)Screen.height / Screen.width < 1.77f)
             {//屏幕长宽比小于 16：9.长宽比值越大，高度越大
 
-                percentWidth = (int)((adPageTransfomr.sizeDelta.x * (Screen.width / 1080f)) / Screen.width * 0.9f * 1000);
-                percentHeight = (int)((adPageTransfomr.sizeDelta.y * (Screen.height / 2248f)) / Screen.height * 1000);
-                percentLeft = (int)(((_mainPanlWH.x - adPageTransfomr.sizeDelta.x * (Screen.width / 1080f)) / 2 + 62) / Screen.width * 1000);//长度Widt
-                percentTop = (int)((_mainPanlWH.y / 2 - 16) / Screen.height * 1000);//高度Height
+                percentWidth = (int)((adPageRectTransform.sizeDelta.x * (Screen.width / 1080f)) / Screen.width * 0.9f * 1000);
+                percentHeight = (int)((adPageRectTransform.sizeDelta.y * (Screen.height / 2248f)) / Screen.height * 1000);
+                percentLeft = (int)(((_screenSize.x - adPageRectTransform.sizeDelta.x * (Screen.width / 1080f)) / 2 + 62) / Screen.width * 1000);//长度Widt
+                percentTop = (int)((_screenSize.y / 2 - 16) / Screen.height * 1000);//高度Height
             }
             else
             {
-                percentWidth = (int)((adPageTransfomr.sizeDelta.x * (Screen.width / 1080f)) / Screen.width * 1000);
-                percentHeight = (int)((adPageTransfomr.sizeDelta.y * (Screen.height / 2248f)) / Screen.height * 1000);
-                percentLeft = (int)(((_mainPanlWH.x - adPageTransfomr.sizeDelta.x * (Screen.width / 1080f)) / 2) / Screen.width * 1000);//长度Widt
-                percentTop = (int)((_mainPanlWH.y / 2 + 106) / Screen.height * 1000);//高度Height
+                percentWidth = (int)((adPageRectTransform.sizeDelta.x * (Screen.width / 1080f)) / Screen.width * 1000);
+                percentHeight = (int)((adPageRectTransform.sizeDelta.y * (Screen.height / 2248f)) / Screen.height * 1000);
+                percentLeft = (int)(((_screenSize.x - adPageRectTransform.sizeDelta.x * (Screen.width / 1080f)) / 2) / Screen.width * 1000);//长度Widt
+                percentTop = (int)((_screenSize.y / 2 + 106) / Screen.height * 1000);//高度Height
             }
         }
         /// <summary>

@@ -116,24 +116,24 @@ namespace proCarMaker
         void __Calculation()
         {
             RectTransform adPageRectTransform = m_myTran.Find("AdPage").GetComponent<RectTransform>();
-            Vector2 vector2 = new Vector2(Screen.width, Screen.height);
+            Vector2 screenSize = new Vector2(Screen.width, Screen.height);
             // 长框实际象素
-            float xsxsScreenPage = adPageRectTransform.sizeDelta.x * ((float)Screen.width / (1080f));
-            float ysxsScreenPage = adPageRectTransform.sizeDelta.y * ((float)Screen.height / (2248f));
+            float adWidthOnScreen = adPageRectTransform.sizeDelta.x * (Screen.width / 1080f);
+            float adHeightOnScreen = adPageRectTransform.sizeDelta.y * (Screen.height / 2248f);
             // 高宽比 <1.77
             if ((float)Screen.height / Screen.width < 1.77)
             {
-                percentWidth = (int)(xsxsScreenPage / Screen.width * 0.9f * 1000);
-                percentHeight = (int)(ysxsScreenPage / Screen.height * 1000f);
-                percentLeft = (int)((((vector2.x - xsxsScreenPage) / 2f) + 62f) / Screen.width * 1000);
-                percentTop = (int)(((vector2.y / 2f) - 16f) / Screen.height * 1000f);
+                percentWidth = (int)(adWidthOnScreen / Screen.width * 0.9f * 1000);
+                percentHeight = (int)(adHeightOnScreen / Screen.height * 1000f);
+                percentLeft = (int)((((screenSize.x - adWidthOnScreen) / 2f) + 62f) / Screen.width * 1000);
+                percentTop = (int)(((screenSize.y / 2f) - 16f) / Screen.height * 1000f);
             }
             else
             {
-                percentWidth = (int)(xsxsScreenPage / Screen.width * 1000f);
-                percentHeight = (int)(ysxsScreenPage / Screen.height * 1000f);
-                percentLeft = (int)(((vector2.x - xsxsScreenPage) / 2f) / Screen.width * 1000);
-                percentTop = (int)(((vector2.y / 2f) + 106f) / Screen.height * 1000f);
+                percentWidth = (int)(adWidthOnScreen / Screen.width * 1000f);
+                percentHeight = (int)(adHeightOnScreen / Screen.height * 1000f);
+                percentLeft = (int)(((screenSize.x - adWidthOnScreen) / 2f) / Screen.width * 1000);
+                percentTop = (int)(((screenSize.y / 2f) + 106f) / Screen.height * 1000f);
             }
         }
 

@@ -347,24 +347,24 @@ namespace proCarMaker
                     else
                     {
                         UIManager.Instance.ShowPanel<Panel_HD>();
-                        int z=0;
+                        int money = 0;
                         if (hd_JsonData.money_xunbao < 20)
                         {
-                            z = 5;
+                            money = 5;
                         }
                         else if(hd_JsonData.money_xunbao >=20 && hd_JsonData.money_xunbao <26)
                         {
-                            z = 3;
+                            money = 3;
                         }
                         else if(hd_JsonData.money_xunbao >= 26 && hd_JsonData.money_xunbao < 28)
                         {
-                            z = 2;
+                            money = 2;
                         }
                         else
                         {
-                            z = 1;
+                            money = 1;
                         }
-                        UIManager.Instance.GetPanel<Panel_HD>().ChooseHDType(3, z);
+                        UIManager.Instance.GetPanel<Panel_HD>().ChooseHDType(3, money);
                     }
                    
                     break;
