@@ -103,7 +103,7 @@ public class EnemyCtrl : MonoBehaviour
         GameCtrl.Instance.enemyList.Remove(this);
         collider2D.enabled = false;
 
-        // The enemy is knocked horizontally away from the snare's side, and the upward push at 399
+        // The enemy is knocked horizontally away from the snare's side, and the upward push of 1200
         // makes it arc.
         if (quanPos.x < transform.position.x)
         {

@@ -132,7 +132,7 @@ public class GameCtrl : MonoSingleton<GameCtrl>
 
             for (int i = 1; i <= dianCount; i++)
             {
-                v3buDian = (vector3Hou - vector3Chu) * ((float)i / (float)dianCount) + vector3Chu;
+                v3buDian = (vector3Hou - vector3Chu) * ((float)i / dianCount) + vector3Chu;
 
                 for (int j = 0; j < spriteCtrlList.Count; j++)
                 {
@@ -177,11 +177,11 @@ public class GameCtrl : MonoSingleton<GameCtrl>
             // excludes its upper bound.
             CurrentLV = UnityEngine.Random.Range(1, 81);
         }
-        for (int i = 0; i < MonoSingleton<GameCtrl>.Instance.LvObjTra.childCount; i++)//删除还存在的子物体
+        for (int i = 0; i < LvObjTra.childCount; i++)//删除还存在的子物体
         {
             // Destroy takes effect at the end of the frame, so childCount stays the same while
             // this loop runs.
-            Destroy(MonoSingleton<GameCtrl>.Instance.LvObjTra.GetChild(i).gameObject);
+            Destroy(LvObjTra.GetChild(i).gameObject);
         }
         Resources.UnloadUnusedAssets();
         System.GC.Collect();
@@ -216,7 +216,7 @@ public class GameCtrl : MonoSingleton<GameCtrl>
         // the first player until the list is empty.
         for (int i = 0; i < playerList.Count; i--, i++)
         {
-            PathologicalGames.PoolManager.Pools["CreateObj"].Despawn(playerList[i].transform);
+            PoolManager.Pools["CreateObj"].Despawn(playerList[i].transform);
             playerList.RemoveAt(i);
         }
 

@@ -64,7 +64,7 @@ public class GameCtrl_Line : MonoSingleton<GameCtrl_Line>
                 print(dic+"  bu  dian  "+ dianCount);
                 for (int i = 1; i <= dianCount; i++)
                 {
-                    v3buDian = (v3FingerHou - v3FingerChu) * ((float)i / (float)dianCount) + v3FingerChu;
+                    v3buDian = (v3FingerHou - v3FingerChu) * ((float)i / dianCount) + v3FingerChu;
                     count = huaBanList.Count;
                     for (int j = 0; j < count; j++)
                     { 

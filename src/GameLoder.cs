@@ -168,7 +168,7 @@ public class GameLoder : MonoBehaviour
         if (_proSlider != null)
         {
             // Maps a percentage from 0 to 100 onto the 0 to 1 fill.
-            _proSlider.fillAmount = _currProgress * 1 / 100f;
+            _proSlider.fillAmount = _currProgress / 100f;
             txtLoad.text = _currProgress + "%";
         }
         #endregion
@@ -221,9 +221,8 @@ public class GameLoder : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
 
-        int tmp1 = 100;
         // The bar finishes from 90 to 100 before the scene is allowed to activate.
-        while (_currProgress < tmp1)
+        while (_currProgress < 100)
         {
             _currProgress++;
             yield return new WaitForEndOfFrame();

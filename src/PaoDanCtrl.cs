@@ -24,9 +24,9 @@ public class PaoDanCtrl : MonoBehaviour
         {
             collision.transform.GetComponent<PlayerCtrl>().PlayerDie();
         }
-        Boom = PathologicalGames.PoolManager.Pools["CreateObj"].Spawn("Boom");
+        Boom = PoolManager.Pools["CreateObj"].Spawn("Boom");
         Boom.position = transform.position;
-        PathologicalGames.PoolManager.Pools["CreateObj"].Despawn(transform);
+        PoolManager.Pools["CreateObj"].Despawn(transform);
     }
     
     private void OnDisable()

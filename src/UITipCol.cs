@@ -15,7 +15,7 @@ public class UITipCol : MonoBehaviour
         // The Text must be the second child; TxtId and TxtString rely on this lookup, so they work
         // only after OnEnable has run.
         txt = transform.GetChild(1).GetComponent<Text>();
-        transform.localPosition = Vector3.zero + Vector3.down * 400f;
+        transform.localPosition = Vector3.down * 400f;
         // SetUpdate(true) runs the tween on unscaled time, so the tip still moves and despawns
         // while Time.timeScale is 0.
         transform.DOLocalMoveY(transform.localPosition.y + 300f, 1).SetEase(Ease.OutCirc).SetUpdate(true).OnComplete(() =>

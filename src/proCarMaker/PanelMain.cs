@@ -47,7 +47,7 @@ namespace proCarMaker
         /// </summary>
         private Button btnTask;
         /// <summary>
-        /// 邀请按钮
+        /// 摇奖按钮
         /// </summary>
         private Button btnYaoJiang;
         /// <summary>

@@ -261,7 +261,7 @@ namespace proCarMaker
                     Singleton<HD_DataManager>.Instance.AddWithdrawReq(3);
                     myNum = "";
                     noChooseNumList.Clear();
-                    for (int i = 0; i < 12; i++)
+                    for (int i = 0; i < btnNums.Count; i++)
                     {
                         noChooseNumList.Add(i);
                     }
@@ -325,7 +325,7 @@ namespace proCarMaker
                             txtMyNum.text = myNum;
                             txtAwardCount.text = awardCount.ToString();
                             txtXJ.text = money.ToString();
-                            txtHD.text = (moneyQuan).ToString();
+                            txtHD.text = moneyQuan.ToString();
                         });
                     });
                 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity player / phone host: boots the game and turns command lines into input (design §4).
+// Stand-in for the Unity player / phone host: boots the game and turns command lines into input.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
